@@ -22,7 +22,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
     #endregion
 
     // 서버 주소
-    private static readonly string serverUrl = "https://game-server.example";
+    private static readonly string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-server.example";
     private static readonly AcceptAllCertificates certificates = new AcceptAllCertificates();
 
     //게임 서버 주소

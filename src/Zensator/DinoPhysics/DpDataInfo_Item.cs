@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Zensator;
+using eItemType = Zensator.DinoPhysics.DpGameItem.eItemType;
 
 namespace Zensator.DinoPhysics
 {

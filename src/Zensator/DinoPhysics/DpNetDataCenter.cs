@@ -1,5 +1,6 @@
 using UnityEngine;
 using Zensator.DinoPhysics;
+using eItemType = Zensator.DinoPhysics.DpGameItem.eItemType;
 
 namespace Zensator.DinoPhysics
 {

@@ -764,7 +764,7 @@ namespace Zensator.DinoPhysics
             //! 양 끝의 빛이 나는 부분을 드래그하거나 위치에 찍으면 회전할 수 있을거야!!
             yield return StartCoroutine(PrintDialog("빛나는 부분을 누르면 회전하는 화살표가 보이고\n그 상태에서 움직이면 블록을 회전시킬 수 있어"));
             // The dialog stays open after this line and is closed on the next line instead.
-            yield return StartCoroutine(PrintDialog("그럼 직접 해보도록 하자\n블록을 30도이상 돌려줘"), false);
+            yield return StartCoroutine(PrintDialog("그럼 직접 해보도록 하자\n블록을 30도이상 돌려줘", false));
             CloseDialog();
             BlockRaycast(false);
             ShowRotatingPos(true);

@@ -1,0 +1,67 @@
+// The host's part: helpers the scene builders use to lay out objects as a Unity scene or prefab would hold them.
+using System;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Build
+    {
+        // A new object under parent (null: a scene root) with the given components, in that order.
+        public static GameObject Go(string name, Transform parent, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type type in components)
+            {
+                go.AddComponent(type);
+            }
+            return go;
+        }
+
+        // A UI object: its transform is a RectTransform.
+        public static GameObject Ui(string name, Transform parent, params Type[] components)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type type in components)
+            {
+                go.AddComponent(type);
+            }
+            return go;
+        }
+
+        // A prefab asset registered with Resources under path.
+        public static GameObject Prefab(string path, params Type[] components)
+        {
+            GameObject go = Engine.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+            foreach (Type type in components)
+            {
+                go.AddComponent(type);
+            }
+            Resources.Register(path, go);
+            return go;
+        }
+
+        // Blank placeholder art: a sprite named after the last part of its path.
+        public static Sprite Art(string path)
+        {
+            Sprite sprite = Sprite.Create(path.Substring(path.LastIndexOf('/') + 1), 64, 64);
+            Resources.Register(path, sprite);
+            return sprite;
+        }
+
+        // A blank placeholder sound.
+        public static AudioClip Clip(string path)
+        {
+            AudioClip clip = AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1));
+            Resources.Register(path, clip);
+            return clip;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zensator.DinoPhysics
+{
+    public enum eGameState
+    {
+        UserEdit = 0,
+        Playing,
+        Pause,
+        Result,
+    }
+}

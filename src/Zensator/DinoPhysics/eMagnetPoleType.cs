@@ -1,0 +1,8 @@
+namespace Zensator.DinoPhysics
+{
+    public enum eMagnetPoleType
+    {
+        N = 0,
+        S,
+    }
+}

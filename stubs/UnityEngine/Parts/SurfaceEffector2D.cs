@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine (UnityEngine): a surface effector as data (nothing is pushed).
+namespace UnityEngine
+{
+    public class SurfaceEffector2D : Behaviour
+    {
+        public float speed;
+        public float forceScale = 0.1f;
+    }
+}
