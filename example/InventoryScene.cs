@@ -1,5 +1,4 @@
 // The host's part: the inventory scene, a player walking over items that go into a bag and onto spots.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -90,7 +89,7 @@ namespace Example
             player.inventorySpots = new List<DDVessel>();
 
             // The UI: the bag (any item, six at most) and the inventory's spots, one per tag, named as it.
-            GameObject canvas = Build.Ui("DDCanvas", null, typeof(DDCanvas));
+            GameObject canvas = Build.Ui("Canvas", null, typeof(DDCanvas));
             canvas.tag = "DDCanvas";
             canvas.transform.localPosition = new Vector3(960, 540, 0);
             player.bagVessel = Vessel("Bag", canvas.transform, new Vector3(0, -400, 0), 6, "Sword", "Shield", "Potion");

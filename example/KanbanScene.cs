@@ -1,5 +1,4 @@
 // The host's part: the Kanban scene, a board of cards the player adds, edits and drags between columns.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -69,7 +68,7 @@ namespace Example
         {
             Build.Go("EventSystem", null, typeof(EventSystem));
             // The canvas's centre is the screen's, so a UI object's position is its place on the screen.
-            GameObject canvas = Build.Ui("DDCanvas", null, typeof(DDCanvas));
+            GameObject canvas = Build.Ui("Canvas", null, typeof(DDCanvas));
             canvas.tag = "DDCanvas";
             canvas.transform.localPosition = new Vector3(960, 540, 0);
 
