@@ -41,7 +41,7 @@ namespace Example
             KidsGame_Controller controller = Build.Go("KidsGame", null, typeof(KidsGame_Controller)).GetComponent<KidsGame_Controller>();
             controller.sprites = new List<Sprite>(art);
 
-            // The spots take any animal, one at a time; SpotManager colours them green for the right one, red else.
+            // The spots take any animal, several at a time; SpotManager colours them green for the right one, red else.
             Transform spots = Place("Spots", canvas, 0, 200).transform;
             for (int i = 0; i < Animals.Length; i++)
             {
@@ -49,7 +49,6 @@ namespace Example
                 Build.Ui("Picture", spot.transform, typeof(Image));
                 DDVessel vessel = spot.GetComponent<DDVessel>();
                 vessel.dropInEnabledTags = new List<string>(Animals);
-                vessel.maxNumberOfUnits = 1;
                 controller.spots.Add(spot.GetComponent<SpotManager>());
             }
 
