@@ -91,7 +91,15 @@ namespace Example
                     Pointer.Release();
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), args[0], true);
+                    if (args.Length > 1)
+                    {
+                        Input.HoldKey(key, args[1] == "on");
+                    }
+                    else
+                    {
+                        Input.PressKey(key);
+                    }
                     break;
                 case "axis":
                     Input.SetAxis(args[0], float.Parse(args[1], CultureInfo.InvariantCulture));

@@ -25,9 +25,14 @@ public class DDCanvas : MonoBehaviour
         SelectedUnits.Clear();
     }
 
-    internal void Select(DDUnit u)
+    // Control held adds to the selection.
+    internal void Select(DDUnit u, bool add)
     {
-        UnselectAllUnits();
+        if (!add)
+        {
+            UnselectAllUnits();
+        }
+        SelectedUnits.Remove(u);
         SelectedUnits.Add(u);
         ShowSelected(u, true);
     }

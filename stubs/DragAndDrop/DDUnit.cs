@@ -64,7 +64,7 @@ public class DDUnit : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, IDr
     {
         if (enabled && canSelect && Canvas != null)
         {
-            ddCanvas.Select(this);
+            ddCanvas.Select(this, Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl));
         }
     }
 

@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>();
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
+        public static bool GetKey(KeyCode key) => keys.Contains(key) || keysDown.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => mouse[button];
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
@@ -37,6 +37,19 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode k) => keysDown.Add(k);
+
+        // A key held down (down for its first frame) until released.
+        public static void HoldKey(KeyCode k, bool held)
+        {
+            if (held && keys.Add(k))
+            {
+                keysDown.Add(k);
+            }
+            else if (!held)
+            {
+                keys.Remove(k);
+            }
+        }
 
         public static void SetMouseButton(int button, bool held)
         {

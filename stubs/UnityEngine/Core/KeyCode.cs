@@ -4,6 +4,8 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Escape = 27
+        Escape = 27,
+        RightControl = 305,
+        LeftControl = 306
     }
 }
