@@ -88,11 +88,11 @@ namespace Example
             player.ddUnitPrefab = unitPrefab;
             player.inventorySpots = new List<DDVessel>();
 
-            // The UI: the bag (any item, six at most) and the inventory's spots, one per tag, named as it.
+            // The UI: the bag (any item, three at most: it fills before all four items are in) and the inventory's spots, one per tag, named as it.
             GameObject canvas = Build.Ui("Canvas", null, typeof(DDCanvas));
             canvas.tag = "DDCanvas";
             canvas.transform.localPosition = new Vector3(960, 540, 0);
-            player.bagVessel = Vessel("Bag", canvas.transform, new Vector3(0, -400, 0), 6, "Sword", "Shield", "Potion");
+            player.bagVessel = Vessel("Bag", canvas.transform, new Vector3(0, -400, 0), 3, "Sword", "Shield", "Potion");
             GameObject inventory = Build.Ui("Inventory", canvas.transform);
             inventory.transform.localPosition = new Vector3(700, 0, 0);
             player.inventoryT = inventory.transform;
@@ -105,6 +105,10 @@ namespace Example
             {
                 MakeItem(Build.Go("Item", null), item.Tag, item.Color).transform.position = item.Position;
             }
+            // An item by another name, without a spotlight: it is not picked up and does not bob.
+            GameObject crate = MakeItem(Build.Go("Crate", null), "Potion", new Color(0.5f, 0.5f, 0.5f, 1));
+            Object.DestroyImmediate(crate.transform.GetChild(1).gameObject);
+            crate.transform.position = new Vector3(-5, 0, -2);
 
             GameObject cameraGo = Build.Go("Camera", null, typeof(Camera), typeof(camara));
             cameraGo.tag = "MainCamera";

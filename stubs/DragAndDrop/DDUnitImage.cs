@@ -13,6 +13,9 @@ public class DDUnitImage : MonoBehaviour
 
     public Outline Outline => GetComponent<Outline>();
 
+    // Drawn over its unit's place: where the unit stands.
+    public override string ToString() => unit != null && unit.transform.parent != null ? "on " + unit.transform.parent.name : "";
+
     // Shown while its unit is active; its unit's pose, scaled by onDragSize and tilted (Tilt) while dragged.
     internal void Follow()
     {
