@@ -154,11 +154,17 @@ namespace Example
             return TryFind(path) ?? throw new ArgumentException("no object at " + path);
         }
 
+        // A part "#N" takes child N, for clones that share a name.
         static GameObject TryFind(string path)
         {
-            string[] parts = path.Split('/', 2);
-            GameObject root = Engine.Roots.LastOrDefault(r => r.name == parts[0]);
-            Transform found = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            string[] parts = path.Split('/');
+            Transform found = Engine.Roots.LastOrDefault(r => r.name == parts[0])?.transform;
+            for (int i = 1; i < parts.Length && found != null; i++)
+            {
+                found = parts[i].StartsWith("#") && int.TryParse(parts[i].Substring(1), out int n)
+                    ? (n < found.childCount ? found.GetChild(n) : null)
+                    : found.Find(parts[i]);
+            }
             return found == null ? null : found.gameObject;
         }
     }

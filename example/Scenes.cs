@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 namespace Example
@@ -15,6 +16,7 @@ namespace Example
             { "kanban", (KanbanScene.SceneName, KanbanScene.Setup) },
             { "inventory", (InventoryScene.SceneName, InventoryScene.Setup) },
             { "kids", (KidsScene.SceneName, KidsScene.Setup) },
+            { "dino", (DinoScene.SceneName, DinoScene.Setup) },
         };
 
         // Clears the engine, registers the scene and loads it; returns false for an unknown name.
@@ -25,6 +27,9 @@ namespace Example
                 return false;
             }
             Engine.Reset();
+            // A request sent in a frame has its answer by the next, so runs don't depend on the network's timing.
+            Engine.AfterUpdate -= UnityWebRequest.WaitAll;
+            Engine.AfterUpdate += UnityWebRequest.WaitAll;
             scene.Setup();
             SceneManager.LoadScene(scene.Scene);
             Engine.Frame();

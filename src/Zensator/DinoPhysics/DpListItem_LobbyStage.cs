@@ -51,7 +51,7 @@ namespace Zensator.DinoPhysics
             // The stage opens if any of its levels is unlocked.
             if (DpRoot.Instance.Setting.DeveloperMode == false)
             {
-				GetComponentInChildren<Button>().interactable = isUnlock;
+				GetComponentInChildren<Button>(true).interactable = isUnlock;
                 Lock.SetActive(!isUnlock);
             }
             else
