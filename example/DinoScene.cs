@@ -44,6 +44,7 @@ namespace Example
             stageItem = MakeStageItem();
             blockItem = MakeBlockItem();
             rankItem = ItemPrefab(RankItemPath); // nothing fills the rank list yet
+            DpAssetManager.ClearGameAssets(); // the prefabs cached by a run before are gone
             DinoLevels.Register();
             SceneManager.Register(SceneName, BuildScene);
         }
@@ -212,7 +213,7 @@ namespace Example
             SetPrivate(popups, "cancelButton", Btn("Button_Cancel", box.transform, 120, -100, popups.CancelButton));
         }
 
-        // Read by NetworkManager.AndroidLogin (found while active) and hidden when that login succeeds.
+        // Read by NetworkManager.AndroidLogin (found while active) and hidden when that login succeeds; its buttons log in.
         static LogInPanel BuildLogInPanel()
         {
             GameObject go = Ui("LogInPanel", null, 960, 540, typeof(Image), typeof(LogInPanel));
@@ -220,6 +221,8 @@ namespace Example
             LogInPanel login = go.GetComponent<LogInPanel>();
             login.idInput = Field("IdInput", go.transform, 40);
             login.passwordInput = Field("PasswordInput", go.transform, -40);
+            Btn("Button_Login", go.transform, -120, -120, () => login.OnClickLogin(false));
+            Btn("Button_Guest", go.transform, 120, -120, () => login.OnClickLogin(true));
             return login;
         }
 

@@ -10,6 +10,14 @@ public class LogInPanel : MonoBehaviour
     public InputField passwordInput;
 
     /// <summary>
+    /// 로그인 버튼과 게스트 로그인 버튼. 버튼의 이벤트는 정적 메서드를 부를 수 없어 여기서 넘긴다.
+    /// </summary>
+    public void OnClickLogin(bool isGuest)
+    {
+        NetworkManager.AndroidLogin(isGuest);
+    }
+
+    /// <summary>
     /// 로그인 오류 팝업. 확인을 누르면 팝업이 닫힌다.
     /// </summary>
     public void ErrorPopup(string error)
