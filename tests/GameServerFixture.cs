@@ -11,14 +11,18 @@ namespace Game.Tests
     public static class GameServerFixture
     {
         public static readonly int Port = FreePort();
-        static readonly Lazy<GameServer.Server> server = new Lazy<GameServer.Server>(() =>
-        {
-            var s = new GameServer.Server(Port, new Dictionary<string, string> { { "alice", "secret" } }, null);
-            s.Start();
-            return s;
-        });
+        static GameServer.Server server;
 
-        public static GameServer.Server Server => server.Value;
+        public static GameServer.Server Server => server ?? Use(null);
+
+        // A fresh server on the port (state cleared), with that shutdown window.
+        public static GameServer.Server Use(string shutdown)
+        {
+            server?.Stop();
+            server = new GameServer.Server(Port, new Dictionary<string, string> { { "alice", "secret" } }, shutdown);
+            server.Start();
+            return server;
+        }
 
         [ModuleInitializer]
         internal static void SetUrl() => Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Port);

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Example;
 using Program = Example.Program;
-using Server = GameServer.Server;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -15,47 +11,16 @@ using Zensator.DinoPhysics;
 
 namespace Game.Tests
 {
-    // The game server stand-in on a free loopback port; NetworkManager reads its address once, so it is set first.
-    public sealed class GameServerFixture : IDisposable
-    {
-        public Server Server;
-        public readonly int Port = new Uri(NetworkManager.GetServerURL()).Port;
-
-        [ModuleInitializer]
-        internal static void SetUrl()
-        {
-            if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
-            {
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port);
-                free.Stop();
-            }
-        }
-
-        public GameServerFixture() => Use(null);
-
-        public void Use(string shutdown)
-        {
-            Server?.Stop();
-            Server = new Server(Port, new Dictionary<string, string> { { "alice", "secret" } }, shutdown);
-            Server.Start();
-        }
-
-        public void Dispose() => Server.Stop();
-    }
-
-    public class NetworkTests : IClassFixture<GameServerFixture>, IDisposable
+    public class NetworkTests : IDisposable
     {
         const string W = "JSceneManager/LobbyScene/Window_Lobby/";
         const string Box = "PopupManager/PopupBox";
-        readonly GameServerFixture fixture;
         readonly TextWriter console = Console.Out;
         readonly StringWriter log = new StringWriter();
 
-        public NetworkTests(GameServerFixture fixture)
+        public NetworkTests()
         {
-            this.fixture = fixture;
+            _ = GameServerFixture.Server;
             Console.SetOut(TextWriter.Synchronized(log));
             NetworkManager.uuid = "";
             NetworkManager.userNo = null;
@@ -66,7 +31,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Console.SetOut(console);
-            fixture.Use(null);
+            GameServerFixture.Use(null);
         }
 
         // A new session of the game (statics such as uuid stay, as on the same device).
@@ -170,7 +135,7 @@ namespace Game.Tests
         [Fact]
         public void AShutdownWindowCoveringNowEndsTheGame()
         {
-            fixture.Use(DateTime.Now.AddMinutes(-1).ToString("HH:mm") + "-" + DateTime.Now.AddMinutes(2).ToString("HH:mm"));
+            GameServerFixture.Use(DateTime.Now.AddMinutes(-1).ToString("HH:mm") + "-" + DateTime.Now.AddMinutes(2).ToString("HH:mm"));
             Start();
             Run("click " + W + "Button_GameStart", "", "");
             Assert.True(Active(Box));
