@@ -29,9 +29,9 @@ namespace Example
 
             // The egg starts as the last of its level's eggs (the window picks each in turn on load).
             // Stage 1, level 1, the tutorial: one wood block to place under the egg where the window's TargetPos
-            // shows (DinoScene.TutorialTarget) and turn 30 degrees or more (the hint's pose); a plastic egg to change
-            // for the rubber one its check asks for.
-            Level(1, 1, 60, 5.4f, new[] { M.Rubber, M.Plastic }, -30,
+            // shows (DinoScene.TutorialTarget) and turn 30 degrees or more (the hint's pose); a rubber egg to change
+            // for the plastic one its check asks for.
+            Level(1, 1, 60, 5.4f, new[] { M.Plastic, M.Rubber }, -30,
                 new float[] { -3, -0.8f, 0, 0.5f, -2, 0, 4, -3.2f, 1 }, B(M.Wood, S.Medium, 1));
             Level(1, 2, 60, 5.4f, new[] { M.Plastic, M.Rubber }, -25,
                 new float[] { -3, -0.5f, 0, 1, -1.5f, 1, 4, -2.8f, 0 }, B(M.Wood, S.Medium, 2), B(M.Plastic, S.Small, 1));

@@ -875,9 +875,9 @@ namespace Zensator.DinoPhysics
 
         public bool CheckMaterial()
         {
-            // True only when the first main ball is Rubber. Needs MainBalls to hold at least one
-            // entry.
-            if (DpStageGameLevel.Instance.MainBalls[0].MaterialType != ePhysicsMaterialType.Rubber)
+            // True only when the first main ball is Plastic, as the dialog asks. Needs MainBalls to
+            // hold at least one entry.
+            if (DpStageGameLevel.Instance.MainBalls[0].MaterialType != ePhysicsMaterialType.Plastic)
                 return false;
 
             return true;
