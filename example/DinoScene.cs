@@ -28,6 +28,8 @@ namespace Example
 
         public static void Setup()
         {
+            // The level and block prefabs cached by an earlier start are gone with the engine's reset.
+            DpAssetManager.ClearGameAssets();
             foreach (string key in new[] { DpBase.Sound_ButtonClick, DpBase.Sound_CollisionGem, DpBase.Sound_LobbyBGM, DpBase.Sound_MainGameBGM })
             {
                 Build.Clip(JSoundManager.SoundPath + key);
