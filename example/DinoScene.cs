@@ -46,7 +46,6 @@ namespace Example
             stageItem = MakeStageItem();
             blockItem = MakeBlockItem();
             rankItem = ItemPrefab(RankItemPath); // nothing fills the rank list yet
-            DpAssetManager.ClearGameAssets(); // the prefabs cached by a run before are gone
             DinoLevels.Register();
             SceneManager.Register(SceneName, BuildScene);
         }

@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,18 +13,9 @@ namespace Game.Tests
         const string L = "JSceneManager/LobbyScene/Window_Lobby/", G = "JSceneManager/GameScene/Window_MainGame/";
         const string Bag = G + "Inventory_Area/Inventory/Viewport/Content/#0", Egg = G + "Inventory_Area/EggGroup/";
 
-        // NetworkManager reads GAME_SERVER_URL once: one stand-in server for the run unless one is already set.
         static TutorialTests()
         {
-            if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
-            {
-                var l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                int port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                new GameServer.Server(port, new Dictionary<string, string>(), null).Start();
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-            }
+            _ = GameServerFixture.Server;
         }
 
         static DpWindow_MainGame W => DpWindow_MainGame.Instance;
