@@ -41,12 +41,13 @@ namespace Example
                 new float[] { -3, 0, 0, 0, -1.5f, 1, 3.5f, -3, 1 }, B(M.Glass, S.Medium, 2), B(M.Wood, S.Small, 1));
             Level(1, 5, 45, 6, new[] { M.Rubber, M.Iron, M.Glass }, -35,
                 new float[] { -5, -1, 0, -2, -2.5f, 0, 1, -1, 1, 5, -3, 0 }, B(M.Stone, S.Medium, 1), B(M.Wood, S.Medium, 1), B(M.Plastic, S.Large, 1));
-            Level(2, 1, 40, 6.5f, new[] { M.Rubber, M.Glass, M.Iron }, -30,
-                new float[] { -4, 0, 0, 0, -2, 1, 4, -1, 0, 6, -3.5f, 1 }, B(M.Iron, S.Medium, 2), B(M.Rubber, S.Medium, 1));
-            Level(2, 2, 40, 6.5f, new[] { M.Glass, M.Stone, M.Wood }, -20,
-                new float[] { -5, -2, 0, -1, -3, 0, 3, -2, 1 }, B(M.Stone, S.Large, 1, ePhysicsObjectType.Normal), B(M.Glass, S.Small, 2));
-            Level(2, 3, 35, 7, new[] { M.Plastic, M.Glass, M.Iron, M.Rubber, M.Stone, M.Wood }, -40,
-                new float[] { -6, -1, 0, -3, -3, 1, 0, -1, 0, 3, -3.5f, 1, 6, -2, 0 }, B(M.Iron, S.Large, 1), B(M.Wood, S.Small, 2), B(M.Rubber, S.Small, 1));
+            // Stage 2 holds the stage objects (DinoObjects; README "Dino levels").
+            DinoObjects.Stage2Level1(Level(2, 1, 40, 6.5f, new[] { M.Rubber, M.Glass, M.Iron }, -30,
+                new float[] { -4, 0, 0, 0, -2, 1, 4, -1, 0, 6, -3.5f, 1 }, B(M.Iron, S.Medium, 2), B(M.Rubber, S.Medium, 1)));
+            DinoObjects.Stage2Level2(Level(2, 2, 40, 6.5f, new[] { M.Glass, M.Stone, M.Wood }, -20,
+                new float[] { -5, -2, 0, -1, -3, 0, 3, -2, 1 }, B(M.Stone, S.Large, 1, ePhysicsObjectType.Normal), B(M.Glass, S.Small, 2)));
+            DinoObjects.Stage2Level3(Level(2, 3, 35, 7, new[] { M.Plastic, M.Glass, M.Iron, M.Rubber, M.Stone, M.Wood }, -40,
+                new float[] { -6, -1, 0, -3, -3, 1, 0, -1, 0, 3, -3.5f, 1, 6, -2, 0 }, B(M.Iron, S.Large, 1), B(M.Wood, S.Small, 2), B(M.Rubber, S.Small, 1)));
         }
 
         static Bag B(M material, S scale, int count, ePhysicsObjectType type = ePhysicsObjectType.Block)
@@ -56,7 +57,7 @@ namespace Example
 
         // A level: the egg up-left above an empty drop, gems (x, y, 0 blue or 1 red) on the way down-right to the
         // nest, the fall-out zone under the view, the hint (a faded block where the first bag block helps).
-        static void Level(int stage, int level, float time, float camera, M[] eggs, float hintAngle, float[] gems, params Bag[] bag)
+        static GameObject Level(int stage, int level, float time, float camera, M[] eggs, float hintAngle, float[] gems, params Bag[] bag)
         {
             GameObject root = Build.Prefab(string.Format(DpScene_MainGame.LevelPathFormat, stage, level), typeof(DpStageGameLevel));
             DpStageGameLevel lv = root.GetComponent<DpStageGameLevel>();
@@ -100,6 +101,7 @@ namespace Example
                     Build.Art(IconPath + "Egg_" + m);
                 }
             }
+            return root;
         }
 
         static int Width(S scale)
@@ -128,7 +130,7 @@ namespace Example
         }
 
         // An object with a blank sprite of that size in pixels (100 to a world unit).
-        static GameObject Sprited(string name, Transform parent, Vector2 pos, int px, int py)
+        internal static GameObject Sprited(string name, Transform parent, Vector2 pos, int px, int py)
         {
             GameObject go = parent == null ? Build.Prefab(BlockPath + name) : Build.Go(name, parent);
             go.transform.localPosition = pos;
@@ -137,7 +139,7 @@ namespace Example
         }
 
         // A stage unit (parent null: a block prefab): sprite, collider of the sprite's size, a body if it moves, setting.
-        static T Unit<T>(GameObject parent, string name, Vector2 pos, int px, int py, bool round, RigidbodyType2D? body,
+        internal static T Unit<T>(GameObject parent, string name, Vector2 pos, int px, int py, bool round, RigidbodyType2D? body,
             ePhysicsObjectType type, M material, S scale) where T : DpStageUnit
         {
             GameObject go = Sprited(name, parent == null ? null : parent.transform, pos, px, py);
