@@ -63,14 +63,14 @@ namespace Example
             ball.SwitchTargets = new[] { generator.gameObject };
         }
 
-        // The egg drops on a switch that powers a wire; the wire passes it on to the fan only when an iron block
-        // lies across its condition line (y 1.5, x -4.2 to -1.8). Two magnets face each other with like poles.
+        // The egg drops on a switch that powers a wire; the wire passes it on to the fan (blowing along the switch's
+        // row) only when an iron block lies across its condition line (y 1.5, x -4.2 to -1.8). Two magnets face each other with like poles.
         public static void Stage2Level3(GameObject root)
         {
-            DpPhysicsObject_Fan fan = Obj<DpPhysicsObject_Fan>(root, "Fan", -10, -2.5f, 100, 100, T.Fan, M.Iron);
+            DpPhysicsObject_Fan fan = Obj<DpPhysicsObject_Fan>(root, "Fan", -11, 1, 100, 100, T.Fan, M.Iron);
             fan.transform.localRotation = Quaternion.Euler(0, 0, 180); // blows toward +x
             Build.Go("Blades", fan.transform, typeof(Animator));
-            fan.Force = 3000;
+            fan.Force = 300;
 
             DpPhysicsObject_Wire wire = Obj<DpPhysicsObject_Wire>(root, "Wire", -3, 1, 240, 10, T.Wire, M.Iron, false);
             wire.SwitchTargets = new[] { fan.gameObject };
@@ -80,13 +80,13 @@ namespace Example
             Switch(root, "Switch", -8.7f, 1, wire.gameObject);
 
             Magnet(root, "MagnetA", 2);
-            Magnet(root, "MagnetB", 5).transform.localRotation = Quaternion.Euler(0, 0, 180);
+            Magnet(root, "MagnetB", 4).transform.localRotation = Quaternion.Euler(0, 0, 180);
         }
 
         // A magnet: a solid body and two pole fields (radius 2), N on its right, S on its left.
         static DpPhysicsObject_Magnet Magnet(GameObject root, string name, float x)
         {
-            DpPhysicsObject_Magnet magnet = Obj<DpPhysicsObject_Magnet>(root, name, x, 2, 120, 40, T.Magnet, M.Iron);
+            DpPhysicsObject_Magnet magnet = Obj<DpPhysicsObject_Magnet>(root, name, x, 2, 120, 40, T.Magnet, M.None);
             magnet.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
             foreach (eMagnetPoleType type in new[] { eMagnetPoleType.N, eMagnetPoleType.S })
             {
@@ -97,6 +97,7 @@ namespace Example
                 field.isTrigger = true;
                 DpMagnetPole pole = go.AddComponent<DpMagnetPole>();
                 pole.PoleType = type;
+                pole.MagnetForce = 2000;
                 if (type == eMagnetPoleType.N)
                 {
                     magnet.MagnetPoleN = pole;
