@@ -28,8 +28,11 @@ namespace Example
 
         public static void Setup()
         {
-            // The level and block prefabs cached by an earlier start are gone with the engine's reset.
+            // A new run of the game: the prefabs cached, the scene and the blocks kept by an earlier start are gone.
             DpAssetManager.ClearGameAssets();
+            JScene.Current = null;
+            DpStageGameLevel.UserPutObjDatas.Clear();
+            DpStageGameLevel.UserBallMaterialType = ePhysicsMaterialType.None;
             foreach (string key in new[] { DpBase.Sound_ButtonClick, DpBase.Sound_CollisionGem, DpBase.Sound_LobbyBGM, DpBase.Sound_MainGameBGM })
             {
                 Build.Clip(JSoundManager.SoundPath + key);

@@ -15,10 +15,6 @@ namespace Game.Tests
 
         static Transform Level(int n)
         {
-            JScene.Current = null; // the last test's scene and prefabs
-            DpAssetManager.ClearGameAssets();
-            DpStageGameLevel.UserPutObjDatas.Clear();
-            DpStageGameLevel.UserBallMaterialType = M.None;
             Scenes.Start("dino");
             DpWindow_Lobby.Instance.BaseSetting.isTutorial = false;
             DpNetDataCenter.Stage = 2;

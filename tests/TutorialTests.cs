@@ -38,8 +38,6 @@ namespace Game.Tests
         {
             NetworkManager.isLogin = false;
             NetworkManager.uuid = "";
-            DpStageGameLevel.UserPutObjDatas.Clear();
-            DpStageGameLevel.UserBallMaterialType = ePhysicsMaterialType.None;
             Scenes.Start("dino");
             Run("click " + L + "Button_GameStart", "wait 0.1");
             Assert.True(Program.Find(L + "TutorialPopup").activeSelf);
