@@ -28,6 +28,9 @@ namespace Example
 
         public static void Setup()
         {
+            // A fresh start: the asset cache must not keep the last run's prefabs and sprites.
+            DpAssetManager.ClearGameAssets();
+            DpAssetManager.Sprites.Clear();
             foreach (string key in new[] { DpBase.Sound_ButtonClick, DpBase.Sound_CollisionGem, DpBase.Sound_LobbyBGM, DpBase.Sound_MainGameBGM })
             {
                 Build.Clip(JSoundManager.SoundPath + key);
