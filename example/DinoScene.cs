@@ -28,8 +28,9 @@ namespace Example
 
         public static void Setup()
         {
-            // A new run of the game: the prefabs cached, the scene and the blocks kept by an earlier start are gone.
+            // A new run of the game: the assets cached, the scene and the blocks kept by an earlier start are gone.
             DpAssetManager.ClearGameAssets();
+            DpAssetManager.Sprites.Clear();
             JScene.Current = null;
             DpStageGameLevel.UserPutObjDatas.Clear();
             DpStageGameLevel.UserBallMaterialType = ePhysicsMaterialType.None;
