@@ -98,7 +98,7 @@ namespace Game.Tests
             Do("click" + E + "Button_EggGroup");
             Assert.True(W.EggMaterialList.ListGroupRoot.activeSelf);
             Do("click" + E + "EggList/Content/#0");
-            Assert.Equal((M.Rubber, "고무", false), (Lv.MainBalls[0].MaterialType, Text(E.Substring(3) + "Button_EggGroup/Text"), W.EggMaterialList.ListGroupRoot.activeSelf));
+            Assert.Equal((M.Plastic, "플라스틱", false), (Lv.MainBalls[0].MaterialType, Text(E.Substring(3) + "Button_EggGroup/Text"), W.EggMaterialList.ListGroupRoot.activeSelf));
             Do(Play, "click" + E + "Button_EggGroup");
             Assert.False(W.EggMaterialList.ListGroupRoot.activeSelf);
         }
