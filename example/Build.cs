@@ -36,6 +36,14 @@ namespace Example
             return go;
         }
 
+        // A UI object at (x, y) from its parent's centre (a root's position is its place on the screen).
+        public static GameObject Place(string name, Transform parent, float x, float y, params Type[] components)
+        {
+            GameObject go = Ui(name, parent, components);
+            go.transform.localPosition = new Vector3(x, y, 0);
+            return go;
+        }
+
         // A prefab asset registered with Resources under path.
         public static GameObject Prefab(string path, params Type[] components)
         {

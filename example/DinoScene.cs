@@ -54,24 +54,16 @@ namespace Example
             SceneManager.Register(SceneName, BuildScene);
         }
 
-        // A UI object at (x, y) from its parent's centre (a root's position is its place on the screen).
-        static GameObject Ui(string name, Transform parent, float x, float y, params Type[] components)
-        {
-            GameObject go = Build.Ui(name, parent, components);
-            go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
-        }
-
         static Image Img(string name, Transform parent, Sprite sprite, float x = 0, float y = 0)
         {
-            Image image = Ui(name, parent, x, y, typeof(Image)).GetComponent<Image>();
+            Image image = Build.Place(name, parent, x, y, typeof(Image)).GetComponent<Image>();
             image.sprite = sprite;
             return image;
         }
 
         static Text Label(string name, Transform parent, string text, float x = 0, float y = 0)
         {
-            Text label = Ui(name, parent, x, y, typeof(Text)).GetComponent<Text>();
+            Text label = Build.Place(name, parent, x, y, typeof(Text)).GetComponent<Text>();
             label.text = text;
             return label;
         }
@@ -79,7 +71,7 @@ namespace Example
         // A button with its label as child 0 (the result popup dims it); onClick is the scene's persistent listener.
         static GameObject Btn(string name, Transform parent, float x, float y, UnityAction onClick, params Type[] more)
         {
-            GameObject go = Ui(name, parent, x, y, typeof(Image), typeof(Button));
+            GameObject go = Build.Place(name, parent, x, y, typeof(Image), typeof(Button));
             foreach (Type type in more)
             {
                 go.AddComponent(type);
@@ -107,7 +99,7 @@ namespace Example
 
         static InputField Field(string name, Transform parent, float y)
         {
-            GameObject go = Ui(name, parent, 0, y, typeof(Image), typeof(InputField));
+            GameObject go = Build.Place(name, parent, 0, y, typeof(Image), typeof(InputField));
             go.GetComponent<Image>().sprite = panelArt;
             return go.GetComponent<InputField>();
         }
@@ -209,7 +201,7 @@ namespace Example
         // The message box: message, Confirm, Cancel (shown when the popup may be cancelled).
         static void BuildPopupManager()
         {
-            GameObject go = Ui("PopupManager", null, 960, 540, typeof(PopupManager));
+            GameObject go = Build.Place("PopupManager", null, 960, 540, typeof(PopupManager));
             PopupManager popups = go.GetComponent<PopupManager>();
             GameObject box = Img("PopupBox", go.transform, panelArt).gameObject;
             SetPrivate(popups, "popupBox", box);
@@ -221,7 +213,7 @@ namespace Example
         // Read by NetworkManager.AndroidLogin (found while active) and hidden when that login succeeds; its buttons log in.
         static LogInPanel BuildLogInPanel()
         {
-            GameObject go = Ui("LogInPanel", null, 960, 540, typeof(Image), typeof(LogInPanel));
+            GameObject go = Build.Place("LogInPanel", null, 960, 540, typeof(Image), typeof(LogInPanel));
             go.GetComponent<Image>().sprite = panelArt;
             LogInPanel login = go.GetComponent<LogInPanel>();
             login.idInput = Field("IdInput", go.transform, 40);
@@ -233,7 +225,7 @@ namespace Example
 
         static GameObject BuildLobby(Transform scene, LogInPanel login)
         {
-            GameObject go = Off(Ui("Window_Lobby", scene, 960, 540, typeof(Image), typeof(DpWindow_Lobby)));
+            GameObject go = Off(Build.Place("Window_Lobby", scene, 960, 540, typeof(Image), typeof(DpWindow_Lobby)));
             go.GetComponent<Image>().sprite = panelArt;
             DpWindow_Lobby w = go.GetComponent<DpWindow_Lobby>();
             Transform t = go.transform;
@@ -263,16 +255,16 @@ namespace Example
             Btn("Button_Close", main, 0, -150, w.OnClickMain_Close);
 
             w.StagePopup.Root = Popup("StagePopup", t);
-            w.StagePopup.ListViewRoot = Ui("List", w.StagePopup.Root.transform, 0, 0).transform;
+            w.StagePopup.ListViewRoot = Build.Place("List", w.StagePopup.Root.transform, 0, 0).transform;
             w.StagePopup.ListViewPrefab = stageItem;
             Btn("Button_Close", w.StagePopup.Root.transform, 400, 300, w.OnClickStage_Close);
 
             // Two layouts: five levels, or three (the lobby picks by the stage's level count).
             w.LevelPopup.Root = Popup("LevelPopup", t);
             Transform level = w.LevelPopup.Root.transform;
-            w.LevelPopup.Level5Root = Ui("Level5", level, 0, 0);
+            w.LevelPopup.Level5Root = Build.Place("Level5", level, 0, 0);
             w.LevelPopup.Level5 = Levels(w.LevelPopup.Level5Root.transform, 5);
-            w.LevelPopup.Level3Root = Ui("Level3", level, 0, 0);
+            w.LevelPopup.Level3Root = Build.Place("Level3", level, 0, 0);
             w.LevelPopup.Level3 = Levels(w.LevelPopup.Level3Root.transform, 3);
             Btn("Button_Close", level, 400, 300, w.OnClickLevel_Close);
 
@@ -280,7 +272,7 @@ namespace Example
             Btn("Button_Close", w.UserInfoPopup.Root.transform, 400, 300, w.OnClickUserInfo_Close);
 
             w.RankPopup.Root = Popup("RankPopup", t);
-            w.RankPopup.ListViewRoot = Ui("List", w.RankPopup.Root.transform, 0, 0).transform;
+            w.RankPopup.ListViewRoot = Build.Place("List", w.RankPopup.Root.transform, 0, 0).transform;
             w.RankPopup.ListViewPrefab = rankItem;
             Btn("Button_Close", w.RankPopup.Root.transform, 400, 300, w.OnClickRank_Close);
 
@@ -310,7 +302,7 @@ namespace Example
 
         static GameObject BuildGame(Transform scene)
         {
-            GameObject go = Off(Ui("Window_MainGame", scene, 960, 540, typeof(DpWindow_MainGame)));
+            GameObject go = Off(Build.Place("Window_MainGame", scene, 960, 540, typeof(DpWindow_MainGame)));
             DpWindow_MainGame w = go.GetComponent<DpWindow_MainGame>();
             Transform t = go.transform;
 
@@ -321,7 +313,7 @@ namespace Example
             w.Background.SubSprites = bgSubArts;
 
             // Top: level, time, score and gems; the play/pause, setting, help and hint buttons. Bottom right: trash.
-            Transform info = Ui("Information", t, 0, 480).transform;
+            Transform info = Build.Place("Information", t, 0, 480).transform;
             w.Information.Level = Label("Level", info, "", -800, 0);
             w.Information.Timer = Label("Timer", info, "", -500, 0);
             w.Information.Score = Label("Score", info, "", -200, 0);
@@ -335,21 +327,21 @@ namespace Example
             Btn("Trash", t, 860, -440, w.OnClick_ClearUserPutObjects);
 
             // Bottom: the bag of blocks (a block dropped back on "Inventory" returns to it) and the egg box.
-            Transform area = Ui("Inventory_Area", t, 0, -440).transform;
+            Transform area = Build.Place("Inventory_Area", t, 0, -440).transform;
             GameObject inventory = Img("Inventory", area, panelArt, 100, 0).gameObject;
             inventory.tag = "Inventory";
-            Transform viewport = Ui("Viewport", inventory.transform, 0, 0).transform;
-            w.PhysicsObjectList.ListRoot = Ui("Content", viewport, 0, 0).transform;
+            Transform viewport = Build.Place("Viewport", inventory.transform, 0, 0).transform;
+            w.PhysicsObjectList.ListRoot = Build.Place("Content", viewport, 0, 0).transform;
             w.PhysicsObjectList.ListPrefab = blockItem;
-            Transform eggs = Ui("EggGroup", area, -800, 0).transform;
+            Transform eggs = Build.Place("EggGroup", area, -800, 0).transform;
             GameObject eggButton = Btn("Button_EggGroup", eggs, 0, 0, () => w.OnClick_StageEggMaterial(true));
             Image currentIcon = Img("Icon", eggButton.transform, iconArt);
             w.EggMaterialList.ListGroupRoot = Img("EggList", eggs, panelArt, 0, 220).gameObject;
-            w.EggMaterialList.ListRoot = Ui("Content", w.EggMaterialList.ListGroupRoot.transform, 0, 0).transform;
+            w.EggMaterialList.ListRoot = Build.Place("Content", w.EggMaterialList.ListGroupRoot.transform, 0, 0).transform;
             w.EggMaterialList.ListPrefab = EggItem(eggs, currentIcon, eggButton.transform.GetChild(0).GetComponent<Text>());
 
             // The icons that follow a block being dragged or turned (world objects).
-            Transform icons = Ui("MouseIcons", t, 0, 0).transform;
+            Transform icons = Build.Place("MouseIcons", t, 0, 0).transform;
             w.Mouse_Icons.Icon_Dragging = MouseIcon("Icon_Dragging", icons);
             w.Mouse_Icons.Icon_Rotating = MouseIcon("Icon_Rotating", icons);
 
@@ -387,13 +379,13 @@ namespace Example
             GameObject root = Popup("Popup_Help", t);
             SetPrivate(w.Popup_Help, "_root", root);
             Btn("Button_Close", root.transform, 400, 300, () => w.OnClick_Help(false));
-            w.Popup_Help._page_Select = Ui("Page_Select", root.transform, 0, 0);
+            w.Popup_Help._page_Select = Build.Place("Page_Select", root.transform, 0, 0);
             Btn("Button_ButtonExplain", w.Popup_Help._page_Select.transform, 0, 60, w.OnClick_Help_ButtonExplain);
             Btn("Button_ObjectExplain", w.Popup_Help._page_Select.transform, 0, -60, w.OnClick_Help_ObjectExplain);
-            w.Popup_Help._page_ButtonExplain = Off(Ui("Page_ButtonExplain", root.transform, 0, 0));
+            w.Popup_Help._page_ButtonExplain = Off(Build.Place("Page_ButtonExplain", root.transform, 0, 0));
             Img("Explain", w.Popup_Help._page_ButtonExplain.transform, panelArt);
             Btn("Button_Back", w.Popup_Help._page_ButtonExplain.transform, -400, 300, w.ClearHelpPage);
-            w.Popup_Help._page_ObjectExplain = Off(Ui("Page_ObjectExplain", root.transform, 0, 0));
+            w.Popup_Help._page_ObjectExplain = Off(Build.Place("Page_ObjectExplain", root.transform, 0, 0));
             Transform objects = w.Popup_Help._page_ObjectExplain.transform;
             w.Popup_Help._ObjectExplainPages = new GameObject[3];
             for (int i = 0; i < 3; i++)
@@ -439,10 +431,10 @@ namespace Example
         // first block (world points: its canvas follows the camera), the dialog box, portrait, text and arrow.
         static void BuildTutorial(DpWindow_MainGame w, Transform t)
         {
-            GameObject root = Off(Ui("Popup_Tutorial", t, 0, 0));
+            GameObject root = Off(Build.Place("Popup_Tutorial", t, 0, 0));
             w.Popup_Tutorial.Root = root;
             Off(Img("BlockRaycast", root.transform, panelArt).gameObject);
-            GameObject marks = Off(Ui("Tutorial_Block", root.transform, 0, 0));
+            GameObject marks = Off(Build.Place("Tutorial_Block", root.transform, 0, 0));
             w.Popup_Tutorial.Tutorials = new[] { marks };
             foreach ((string name, Vector3 offset) in new[] { ("TargetPos", Vector3.zero), ("Arrow", Vector3.up * 1.5f), ("Finger", new Vector3(0.5f, -1, 0)) })
             {

@@ -24,17 +24,10 @@ namespace Example
             SceneManager.Register(SceneName, BuildScene);
         }
 
-        static GameObject Place(string name, Transform parent, float x, float y, params System.Type[] components)
-        {
-            GameObject go = Build.Ui(name, parent, components);
-            go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
-        }
-
         static void BuildScene()
         {
             Build.Go("EventSystem", null, typeof(EventSystem));
-            GameObject canvasObject = Place("Canvas", null, 960, 540, typeof(DDCanvas));
+            GameObject canvasObject = Build.Place("Canvas", null, 960, 540, typeof(DDCanvas));
             canvasObject.tag = "DDCanvas";
             Transform canvas = canvasObject.transform;
             DDCanvas ddCanvas = canvasObject.GetComponent<DDCanvas>();
@@ -42,10 +35,10 @@ namespace Example
             controller.sprites = new List<Sprite>(art);
 
             // The spots take any animal, several at a time; SpotManager colours them green for the right one, red else.
-            Transform spots = Place("Spots", canvas, 0, 200).transform;
+            Transform spots = Build.Place("Spots", canvas, 0, 200).transform;
             for (int i = 0; i < Animals.Length; i++)
             {
-                GameObject spot = Place("Spot" + (i + 1), spots, -400 + i * 400, 0, typeof(Image), typeof(DDVessel), typeof(SpotManager));
+                GameObject spot = Build.Place("Spot" + (i + 1), spots, -400 + i * 400, 0, typeof(Image), typeof(DDVessel), typeof(SpotManager));
                 Build.Ui("Picture", spot.transform, typeof(Image));
                 DDVessel vessel = spot.GetComponent<DDVessel>();
                 vessel.dropInEnabledTags = new List<string>(Animals);
@@ -53,11 +46,11 @@ namespace Example
             }
 
             // The tray the cards start in and can be put back into: each card a unit tagged with its animal.
-            GameObject tray = Place("Tray", canvas, 0, -250, typeof(Image), typeof(DDVessel));
+            GameObject tray = Build.Place("Tray", canvas, 0, -250, typeof(Image), typeof(DDVessel));
             tray.GetComponent<DDVessel>().dropInEnabledTags = new List<string>(Animals);
             for (int i = 0; i < Animals.Length; i++)
             {
-                GameObject card = Place(Animals[i], tray.transform, -300 + i * 300, 0, typeof(DDUnit));
+                GameObject card = Build.Place(Animals[i], tray.transform, -300 + i * 300, 0, typeof(DDUnit));
                 card.tag = Animals[i];
                 DDUnit unit = card.GetComponent<DDUnit>();
                 unit.ddCanvas = ddCanvas;

@@ -68,13 +68,13 @@ namespace Example
                 case "quit":
                     return false;
                 case "click":
-                    Pointer.Over(Find(path));
+                    Point(Find(path));
                     Pointer.Press();
                     Engine.Frame();
                     Pointer.Release();
                     break;
                 case "drag":
-                    Pointer.Over(Find(path));
+                    Point(Find(path));
                     Pointer.Press();
                     Engine.Frame();
                     MoveTo(tail);
@@ -144,7 +144,20 @@ namespace Example
             }
             else
             {
-                Pointer.Over(Find(target));
+                Point(Find(target));
+            }
+        }
+
+        // Over a UI object, or at a world object's place.
+        static void Point(GameObject go)
+        {
+            if (go.transform is RectTransform)
+            {
+                Pointer.Over(go);
+            }
+            else
+            {
+                Pointer.At(go.transform.position);
             }
         }
 

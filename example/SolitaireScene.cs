@@ -51,17 +51,10 @@ namespace Example
             return card;
         }
 
-        static GameObject Place(string name, Transform parent, float x, float y, params Type[] components)
-        {
-            GameObject go = Build.Ui(name, parent, components);
-            go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
-        }
-
         // A drop zone of the table or a suit pile: takes one card (the next ones stack on it).
         static GameObject Pile(string name, Transform parent, float x, float y, SolitaireController controller, DDCanvas canvas, params string[] tags)
         {
-            GameObject pile = Place(name, parent, x, y, typeof(Image), typeof(DDVessel), typeof(ManageCardDrops));
+            GameObject pile = Build.Place(name, parent, x, y, typeof(Image), typeof(DDVessel), typeof(ManageCardDrops));
             pile.GetComponent<RectTransform>().sizeDelta = CardSize;
             DDVessel vessel = pile.GetComponent<DDVessel>();
             vessel.dropInEnabledTags = new List<string>(tags);
@@ -75,7 +68,7 @@ namespace Example
 
         static GameObject Button(string name, Transform parent, float x, UnityAction onClick, bool active)
         {
-            GameObject button = Place(name, parent, x, 0, typeof(Image), typeof(Button));
+            GameObject button = Build.Place(name, parent, x, 0, typeof(Image), typeof(Button));
             button.GetComponent<Button>().onClick.AddListener(onClick);
             Build.Ui("Text", button.transform, typeof(Text)).GetComponent<Text>().text = name;
             button.SetActive(active);
@@ -85,7 +78,7 @@ namespace Example
         static void BuildScene()
         {
             Build.Go("EventSystem", null, typeof(EventSystem));
-            GameObject canvasObject = Place("Canvas", null, 960, 540, typeof(DDCanvas));
+            GameObject canvasObject = Build.Place("Canvas", null, 960, 540, typeof(DDCanvas));
             canvasObject.tag = "DDCanvas";
             Transform canvas = canvasObject.transform;
             DDCanvas ddCanvas = canvasObject.GetComponent<DDCanvas>();
@@ -94,11 +87,11 @@ namespace Example
             controller.ddCanvas = ddCanvas;
 
             // Top row: the deck (takes no drops), the hidden pile under the shown one, the four suit piles.
-            GameObject deck = Place("Deck", canvas, -840, 380, typeof(Image), typeof(DDVessel));
+            GameObject deck = Build.Place("Deck", canvas, -840, 380, typeof(Image), typeof(DDVessel));
             controller.cardDeckVessel = deck.GetComponent<DDVessel>();
-            controller.unfoldedDeckHidden = Place("Hidden", canvas, -660, 380);
-            controller.unfoldedDeck = Place("Shown", canvas, -660, 380);
-            Transform suits = Place("Suits", canvas, 0, 380).transform;
+            controller.unfoldedDeckHidden = Build.Place("Hidden", canvas, -660, 380);
+            controller.unfoldedDeck = Build.Place("Shown", canvas, -660, 380);
+            Transform suits = Build.Place("Suits", canvas, 0, 380).transform;
             controller.suits = new Transform[4];
             for (int i = 0; i < 4; i++)
             {
@@ -109,7 +102,7 @@ namespace Example
             }
 
             // The table: seven columns, empty tag lists until emptied (then ManageCardDrops lets kings in).
-            Transform table = Place("Table", canvas, 0, 120).transform;
+            Transform table = Build.Place("Table", canvas, 0, 120).transform;
             controller.tableDecks = new GameObject[7];
             for (int i = 0; i < 7; i++)
             {
@@ -117,7 +110,7 @@ namespace Example
             }
 
             // The buttons' persistent listeners; Unfold and Reset show once a game is dealt.
-            Transform buttons = Place("Buttons", canvas, 0, -460).transform;
+            Transform buttons = Build.Place("Buttons", canvas, 0, -460).transform;
             controller.buttonEasy = Button("Easy", buttons, -450, controller.StartEasyGame, true);
             controller.buttonHard = Button("Hard", buttons, -150, controller.StartHardGame, true);
             controller.buttonUnfold = Button("Unfold", buttons, 150, controller.UnfoldCardsFromDeck, false);
