@@ -1,6 +1,7 @@
 // The host's part: helpers the scene builders use to lay out objects as a Unity scene or prefab would hold them.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Example
 {
@@ -42,6 +43,16 @@ namespace Example
             GameObject go = Ui(name, parent, components);
             go.transform.localPosition = new Vector3(x, y, 0);
             return go;
+        }
+
+        // The EventSystem and the drag-and-drop canvas, tagged "DDCanvas"; the canvas's centre is the screen's, so
+        // a UI object's position is its place on the screen.
+        public static DDCanvas Canvas()
+        {
+            Go("EventSystem", null, typeof(EventSystem));
+            GameObject canvas = Place("Canvas", null, 960, 540, typeof(DDCanvas));
+            canvas.tag = "DDCanvas";
+            return canvas.GetComponent<DDCanvas>();
         }
 
         // A prefab asset registered with Resources under path.

@@ -1,7 +1,6 @@
 // The host's part: the inventory scene, a player walking over items that go into a bag and onto spots.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -78,8 +77,6 @@ namespace Example
 
         static void BuildScene()
         {
-            Build.Go("EventSystem", null, typeof(EventSystem));
-
             GameObject playerGo = Build.Go("Player", null, typeof(CharacterController), typeof(InventorySystem_Player));
             InventorySystem_Player player = playerGo.GetComponent<InventorySystem_Player>();
             player.speed = 6;
@@ -89,9 +86,7 @@ namespace Example
             player.inventorySpots = new List<DDVessel>();
 
             // The UI: the bag (any item, three at most: it fills before all four items are in) and the inventory's spots, one per tag, named as it.
-            GameObject canvas = Build.Ui("Canvas", null, typeof(DDCanvas));
-            canvas.tag = "DDCanvas";
-            canvas.transform.localPosition = new Vector3(960, 540, 0);
+            GameObject canvas = Build.Canvas().gameObject;
             player.bagVessel = Vessel("Bag", canvas.transform, new Vector3(0, -400, 0), 3, "Sword", "Shield", "Potion");
             GameObject inventory = Build.Ui("Inventory", canvas.transform);
             inventory.transform.localPosition = new Vector3(700, 0, 0);

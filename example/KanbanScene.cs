@@ -1,7 +1,6 @@
 // The host's part: the Kanban scene, a board of cards the player adds, edits and drags between columns.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -66,11 +65,7 @@ namespace Example
 
         static void BuildScene()
         {
-            Build.Go("EventSystem", null, typeof(EventSystem));
-            // The canvas's centre is the screen's, so a UI object's position is its place on the screen.
-            GameObject canvas = Build.Ui("Canvas", null, typeof(DDCanvas));
-            canvas.tag = "DDCanvas";
-            canvas.transform.localPosition = new Vector3(960, 540, 0);
+            GameObject canvas = Build.Canvas().gameObject;
 
             // The board: To do (Kanban moves each added card there), Doing, Done.
             GameObject board = Build.Ui("Board", canvas.transform);

@@ -1,7 +1,6 @@
 // The host's part: the kids' matching game, animal cards dropped on the spots showing their pictures.
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -26,11 +25,8 @@ namespace Example
 
         static void BuildScene()
         {
-            Build.Go("EventSystem", null, typeof(EventSystem));
-            GameObject canvasObject = Build.Place("Canvas", null, 960, 540, typeof(DDCanvas));
-            canvasObject.tag = "DDCanvas";
-            Transform canvas = canvasObject.transform;
-            DDCanvas ddCanvas = canvasObject.GetComponent<DDCanvas>();
+            DDCanvas ddCanvas = Build.Canvas();
+            Transform canvas = ddCanvas.transform;
             KidsGame_Controller controller = Build.Go("KidsGame", null, typeof(KidsGame_Controller)).GetComponent<KidsGame_Controller>();
             controller.sprites = new List<Sprite>(art);
 

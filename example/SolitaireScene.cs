@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -77,11 +76,8 @@ namespace Example
 
         static void BuildScene()
         {
-            Build.Go("EventSystem", null, typeof(EventSystem));
-            GameObject canvasObject = Build.Place("Canvas", null, 960, 540, typeof(DDCanvas));
-            canvasObject.tag = "DDCanvas";
-            Transform canvas = canvasObject.transform;
-            DDCanvas ddCanvas = canvasObject.GetComponent<DDCanvas>();
+            DDCanvas ddCanvas = Build.Canvas();
+            Transform canvas = ddCanvas.transform;
             SolitaireController controller = Build.Go("Solitaire", null, typeof(SolitaireController)).GetComponent<SolitaireController>();
             controller.card = cardPrefab;
             controller.ddCanvas = ddCanvas;
