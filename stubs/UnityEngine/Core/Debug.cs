@@ -19,9 +19,5 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0)
         {
         }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0)
-        {
-        }
     }
 }

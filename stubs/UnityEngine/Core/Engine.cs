@@ -145,7 +145,6 @@ namespace UnityEngine
             destroys.Clear();
             Resources.assets.Clear();
             SceneManagement.SceneManager.builders.Clear();
-            SceneManagement.SceneManager.active = "";
             Quit = false;
             fixedTime = 0;
             OnReset?.Invoke();

@@ -6,7 +6,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>();
+        static readonly HashSet<string> buttons = new HashSet<string>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
         static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 
@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
-        public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
         public static bool GetKey(KeyCode key) => keys.Contains(key) || keysDown.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButton(int button) => mouse[button];
@@ -26,11 +25,11 @@ namespace UnityEngine
 
         public static void SetButton(string name, bool held)
         {
-            if (held && buttons.Add(name))
+            if (held)
             {
-                buttonsDown.Add(name);
+                buttons.Add(name);
             }
-            else if (!held)
+            else
             {
                 buttons.Remove(name);
             }
@@ -63,7 +62,6 @@ namespace UnityEngine
         // Clears the one-frame flags (Engine.Frame calls it last).
         public static void EndFrame()
         {
-            buttonsDown.Clear();
             keysDown.Clear();
             for (int i = 0; i < 3; i++)
             {

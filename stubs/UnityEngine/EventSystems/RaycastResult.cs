@@ -7,7 +7,5 @@ namespace UnityEngine.EventSystems
         public float distance;
         public int index;
         public Vector2 screenPosition;
-
-        public bool isValid => gameObject != null;
     }
 }

@@ -24,14 +24,6 @@ namespace UnityEngine
 
         public Vector3 GetPosition(int index) => m_Positions[index];
 
-        public void SetPositions(Vector3[] positions)
-        {
-            for (int i = 0; i < positions.Length && i < m_Positions.Count; i++)
-            {
-                m_Positions[i] = positions[i];
-            }
-        }
-
         public override string ToString() => (enabled ? "" : "off ") + positionCount + " points";
     }
 }

@@ -15,12 +15,5 @@ namespace UnityEngine
                 : new Vector3(screenPoint.x, screenPoint.y, z);
             return true;
         }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 world);
-            localPoint = rect.InverseTransformPoint(world);
-            return true;
-        }
     }
 }

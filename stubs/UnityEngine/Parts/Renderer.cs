@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField] Material m_Material;
         Material _own;
 
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set => m_Material = value;
-        }
-
         public Material material
         {
             get

@@ -4,6 +4,5 @@ namespace UnityEngine
     public class SurfaceEffector2D : Behaviour
     {
         public float speed;
-        public float forceScale = 0.1f;
     }
 }

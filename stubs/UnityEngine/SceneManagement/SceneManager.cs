@@ -4,19 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        internal static string active = "";
 
         public static void Register(string sceneName, Action build) => builders[sceneName] = build;
-
-        public static Scene GetActiveScene() => new Scene { name = active };
 
         // At once: the roots not kept by DontDestroyOnLoad are destroyed, then the builder runs; its objects get
         // Awake and OnEnable when it returns.
@@ -34,7 +26,6 @@ namespace UnityEngine.SceneManagement
                     Engine.DestroyNow(t.gameObject);
                 }
             }
-            active = sceneName;
             Engine.holding = true;
             try
             {

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         // Host: wires the event as the inspector would: target's public method, with a fixed argument
         // (an Object, or a value given as a string or number) or else the event's own argument.
         public void AddPersistentListener(Object target, string methodName, object argument = null)
