@@ -90,7 +90,13 @@ namespace Game.Tests
         [Fact]
         public void AUnitDroppedOutLeavesTheItemBehindThePlayerToBePickedUpAgain()
         {
-            Run("axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "touch Player Item", "drag Canvas/Bag/Unit(Clone) -");
+            Run("axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "touch Player Item");
+            DDUnit unit = Bag.GetChild(0).GetComponent<DDUnit>();
+            Run("drag Canvas/Bag/Unit(Clone) Canvas/Inventory/Shield");
+            Assert.Same(Bag, unit.transform.parent);
+            Assert.False(unit.WasDroppedOnVoid);
+            Assert.Equal(3, Items);
+            Run("drag Canvas/Bag/Unit(Clone) Canvas/Inventory/Sword", "drag Canvas/Inventory/Sword/Unit(Clone) -");
             Assert.Equal(0, player.bagVessel.ChildUnitCount);
             GameObject item = Engine.Roots.Last();
             Assert.Equal("Item", item.name);

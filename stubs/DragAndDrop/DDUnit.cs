@@ -18,7 +18,7 @@ public class DDUnit : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, IDr
     public bool WasDroppedOnVoid { get; private set; }
     public bool IsDDVessel => GetComponent<DDVessel>() != null;
 
-    internal bool dropped;
+    internal bool dropped, overVessel;
     bool started;
     Vector3 grabOffset, originLocal;
     DDUnitImage image;
@@ -75,7 +75,7 @@ public class DDUnit : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, IDr
             return;
         }
         IsBeingDragged = true;
-        dropped = false;
+        dropped = overVessel = false;
         originLocal = transform.localPosition;
         grabOffset = dragAnchor == DragAnchor.Center ? Vector3.zero : transform.position - (Vector3)eventData.pressPosition;
         if (started && image != null)
@@ -92,7 +92,8 @@ public class DDUnit : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, IDr
         }
     }
 
-    // After the drop: a unit no vessel took goes back or is destroyed, as dropOnVoid says.
+    // After the drop: a unit a vessel refused goes back; one released over no vessel goes back or is
+    // destroyed, as dropOnVoid says.
     public void OnEndDrag(PointerEventData eventData)
     {
         if (!IsBeingDragged)
@@ -104,7 +105,7 @@ public class DDUnit : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, IDr
         {
             return;
         }
-        if (dropOnVoid == DropOnVoidOption.Destroy)
+        if (dropOnVoid == DropOnVoidOption.Destroy && !overVessel)
         {
             WasDroppedOnVoid = true;
             if (Canvas != null)

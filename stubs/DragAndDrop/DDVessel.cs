@@ -27,7 +27,7 @@ public class DDVessel : MonoBehaviour, IDropHandler
         }
     }
 
-    // Takes the selected units being dragged whose tag it enables, while it has room.
+    // Takes the selected units being dragged whose tag it enables, while it has room; the others go back.
     public void OnDrop(PointerEventData eventData)
     {
         DDCanvas canvas = DDCanvas.Find(this);
@@ -37,7 +37,12 @@ public class DDVessel : MonoBehaviour, IDropHandler
         }
         foreach (DDUnit u in canvas.SelectedUnits)
         {
-            if (u == null || !u.IsBeingDragged || !Takes(u))
+            if (u == null || !u.IsBeingDragged)
+            {
+                continue;
+            }
+            u.overVessel = true;
+            if (!Takes(u))
             {
                 continue;
             }
