@@ -84,6 +84,10 @@ namespace Game.Tests
             Place(-3);
             Place(2);
             Assert.Equal(new[] { "1" }, Counts());
+            fx = Put.GetChild(1).GetComponent<DpStageUnit>().FXs;
+            Assert.Equal(2, fx.Count);
+            Do("wait 3.1");
+            Assert.Empty(fx);
             Do("click G/Trash");
             Do(Play);
             Place(0);

@@ -125,7 +125,7 @@ namespace Zensator.DinoPhysics
             if(null == _draggingStageUnit) return;
 
             // After a drop, the rotate handle stays visible for three seconds.
-            StartCoroutine(_draggingStageUnit.ShowRotateSpot(3.0f));
+            _draggingStageUnit.StartCoroutine(_draggingStageUnit.ShowRotateSpot(3.0f));
         }
     }
 
