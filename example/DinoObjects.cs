@@ -51,6 +51,7 @@ namespace Example
             laser.LaserSetting.StartPoint = Build.Go("StartPoint", go.transform).transform;
             laser.LaserSetting.StartPoint.localPosition = new Vector3(0.7f, 0, 0);
             laser.LaserSetting.StartSwitchOn = true;
+            laser.LaserSetting.CollisionLayers = 1; // the beam meets what lies on the Default layer
             Obj<DpPhysicsObject_Normal>(root, "Glass", -3, -1, 200, 30, T.Normal, M.Glass);
 
             DpPhysicsObject_Coil coil = Obj<DpPhysicsObject_Coil>(root, "Coil", 7, 3, 60, 100, T.Coil, M.Iron);

@@ -121,6 +121,28 @@ namespace Game.Tests
             line = Get<LineRenderer>("Laser");
             Assert.False(Lit("CrystalBall") || Lit("Generator"));
             Assert.True(line.GetPosition(line.positionCount - 1).y > -0.86f);
+
+            // A block on a layer outside the beam's collision layers is not in its way.
+            Level(2);
+            Put("Normal_Stone_Large", -4.5f, 0.5f).gameObject.layer = 8;
+            Play();
+            Assert.True(Lit("CrystalBall"));
+        }
+
+        [Fact]
+        public void APieceThePlayerCannotMoveKeepsItsSortingAndTurnsFromItsEndWhenRotatable()
+        {
+            Level(2);
+            SpriteRenderer glass = Get<SpriteRenderer>("Glass");
+            Program.Run("click " + Path("Glass"));
+            Assert.Equal("Default", glass.sortingLayerName);
+            Get<DpStageUnit>("Glass").UnitSetting.Rotatable = true;
+            foreach (string line in new[] { "mouse -2.2 -1", "press", "mouse -3 0", "release" })
+            {
+                Program.Run(line);
+            }
+            Assert.Equal(90, glass.transform.eulerAngles.z, 1);
+            Assert.Equal("Default", glass.sortingLayerName);
         }
 
         [Fact]

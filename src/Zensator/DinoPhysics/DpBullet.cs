@@ -9,6 +9,9 @@ namespace Zensator.DinoPhysics
 
         public virtual void Destroy()
         {
+            // The bullet stops here; only its particles play out before the object goes.
+            enabled                 = false;
+
             var     particle       = GetComponent<ParticleSystem>();
 
             var     main            = particle.main;

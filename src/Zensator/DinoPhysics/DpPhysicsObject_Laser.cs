@@ -84,7 +84,7 @@ namespace Zensator.DinoPhysics
                 Vector2 end = start + curDir * 0.5f;
 
                 Vector2 toEnd = end - start;
-                RaycastHit2D hit = Physics2D.Raycast(start, toEnd.normalized, toEnd.magnitude);
+                RaycastHit2D hit = Physics2D.Raycast(start, toEnd.normalized, toEnd.magnitude, LaserSetting.CollisionLayers);
                 if(hit.collider)
                 {
                     Vector2 toStart = hit.point - start;

@@ -165,17 +165,17 @@ namespace Zensator.DinoPhysics
                 return;
             }
 
+            // 마우스 누른 시점에서 해당 물건의 위치로부터의 차이를 저장
+            _draggingOffset         = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
+
             // 움직임
             if (UnitSetting.Draggable)
             {
                 _draggingState      = eDraggingState.Dragging;
-                // 마우스 누른 시점에서 해당 물건의 위치로부터의 차이를 저장
-                _draggingOffset     = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
             }
 
             // A click farther than 30% of the collider diagonal from the centre rotates instead of
-            // drags; with a diagonal of 2 that is 0.6 units. The offset is set only when
-            // Draggable, so a rotate-only piece uses a stale offset.
+            // drags; with a diagonal of 2 that is 0.6 units.
             if (UnitSetting.Rotatable && JUtil.VectorXYLength(_draggingOffset) > _size * 0.3f)
             {
                 _draggingState      = eDraggingState.Rotating;
@@ -204,18 +204,22 @@ namespace Zensator.DinoPhysics
         // 마우스 버튼 떼어냄(휴대에서는 손가락)
         public virtual void OnMouseUp()
         {
-            if (DpNetDataCenter.GameState == eGameState.Result)
-            {
-                _draggingState      = eDraggingState.None;
-                return;
-            }
-            _draggingState          = eDraggingState.None;
-
-            if(null != _spriteRenderer)
+            // Gives back the sorting saved when the piece was taken, once; nothing was saved for a
+            // press that neither drags nor rotates.
+            if(null != _spriteRenderer && null != _originSortingLayerName)
             {
                 _spriteRenderer.sortingLayerName    = _originSortingLayerName;
                 _spriteRenderer.sortingOrder        = _originSortingOrder;
+                _originSortingLayerName             = null;
             }
+
+            if (DpNetDataCenter.GameState == eGameState.Result)
+            {
+                _draggingState      = eDraggingState.None;
+                HideMouseIcon();
+                return;
+            }
+            _draggingState          = eDraggingState.None;
 
             // Dropping a piece on a UI element tagged Inventory returns it to the inventory and
             // destroys the scene copy.

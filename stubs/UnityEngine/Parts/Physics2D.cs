@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): 2D queries as plain geometry over the enabled colliders of active
-// objects, and the host's contact calls (Touch, Leave) that send the messages the physics engine would.
+// objects (a raycast only over those on its layers), and the host's contact calls (Touch, Leave) that send the
+// messages the physics engine would.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,7 +18,7 @@ namespace UnityEngine
             RaycastHit2D best = new RaycastHit2D();
             foreach (Collider2D c in Colliders)
             {
-                if (c.Ray(origin, d, out float t, out Vector2 n) && t <= distance && (best.collider == null || t < best.distance))
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Ray(origin, d, out float t, out Vector2 n) && t <= distance && (best.collider == null || t < best.distance))
                 {
                     best = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
                 }
