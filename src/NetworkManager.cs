@@ -28,6 +28,9 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
     //게임 서버 주소
     private static string gameUrl = serverUrl + "/api/";
 
+    //임시 게임 서버 주소
+    private static string tempGameUrl = "http://203.0.113.10:8051/api/";
+
     
     public static string uuid = "";
 
@@ -98,7 +101,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
 
             if (req.result.Equals(UnityWebRequest.Result.ConnectionError) || req.result.Equals(UnityWebRequest.Result.DataProcessingError) || req.result.Equals(UnityWebRequest.Result.ProtocolError))
             {
-                StartGameConnect(path, data, action, errorAction, 1);
+                StartGameConnect(path, data, action, errorAction, 1, gameUrl);
             }
             else
             {
@@ -107,15 +110,15 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
         }
     }
 
-    static void StartGameConnect(string path, WWWForm data, Action<string> action, Action<string> errorAction, int errorCount) 
+    static void StartGameConnect(string path, WWWForm data, Action<string> action, Action<string> errorAction, int errorCount, string url) 
     {
-        Instance.StartCoroutine(GameConnect(path, data, action, errorAction, errorCount));        
+        Instance.StartCoroutine(GameConnect(path, data, action, errorAction, errorCount, url));        
     }
 
-    static IEnumerator GameConnect(string path, WWWForm data, Action<string> action, Action<string> errorAction, int errorCount)
+    static IEnumerator GameConnect(string path, WWWForm data, Action<string> action, Action<string> errorAction, int errorCount, string url)
     {
 
-        using (UnityWebRequest req = UnityWebRequest.Post(gameUrl + path, data))
+        using (UnityWebRequest req = UnityWebRequest.Post(url + path, data))
         {
             yield return req.SendWebRequest();
 
@@ -134,7 +137,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                     yield break;
                 }
 
-                StartGameConnect(path, data, action, errorAction, errorCount);                
+                StartGameConnect(path, data, action, errorAction, errorCount, url);                
             }
             else
             {
@@ -147,13 +150,13 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
     {
         if (data == null) data = new WWWForm();
 
-        using (UnityWebRequest req = UnityWebRequest.Post("http://203.0.113.10:8051/api/" + path, data))
+        using (UnityWebRequest req = UnityWebRequest.Post(tempGameUrl + path, data))
         {
             yield return req.SendWebRequest();
 
             if (req.result.Equals(UnityWebRequest.Result.ConnectionError) || req.result.Equals(UnityWebRequest.Result.DataProcessingError) || req.result.Equals(UnityWebRequest.Result.ProtocolError))
             {
-                StartGameConnect(path, data, action, errorAction, 1);
+                StartGameConnect(path, data, action, errorAction, 1, tempGameUrl);
             }
             else
             {
@@ -170,7 +173,10 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
 
             if (req.result.Equals(UnityWebRequest.Result.ConnectionError) || req.result.Equals(UnityWebRequest.Result.DataProcessingError) || req.result.Equals(UnityWebRequest.Result.ProtocolError))
             {
-
+                if (errorAction != null)
+                {
+                    errorAction(req.error);
+                }
             }
             else
             {
@@ -226,6 +232,8 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
 
             yield return Instance.StartCoroutine(GameConnect("game/login", data, (string data) =>
             {
+                // Whatever the answer, this attempt is over; the panel takes the next one.
+                isLoginning = false;
                 try
                 {
                     JSONNode root = JSONNode.Parse(data);
@@ -256,7 +264,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                 {
                     Debug.Log(e);
                 }
-            }));
+            }, (string error) => isLoginning = false));
 
         }
     }

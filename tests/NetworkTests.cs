@@ -86,6 +86,15 @@ namespace Game.Tests
             Run("click LogInPanel/Button_Guest", "");
             Assert.False(Active("LogInPanel"));
             Assert.NotEqual(alice, NetworkManager.uuid);
+
+            // A login the server never answers ends after its retries, and the next one is sent.
+            Start();
+            GameServerFixture.Server.Stop();
+            Run("click LogInPanel/Button_Guest");
+            Engine.Frames(70);
+            GameServerFixture.Use(null);
+            Run("click LogInPanel/Button_Guest", "");
+            Assert.False(Active("LogInPanel"));
         }
 
         // Plays level 1-1 to its nest; the result popup reports the clear.
@@ -191,9 +200,9 @@ namespace Game.Tests
             Start();
             List<string> got = new List<string>();
             NetworkManager.Instance.StartCoroutine(NetworkManager.DownLoadConnect("game/over", new WWWForm(), r => got.Add(r.downloadHandler.text)));
-            NetworkManager.Instance.StartCoroutine(NetworkManager.DownLoadConnect("game/none", new WWWForm(), r => got.Add("none")));
+            NetworkManager.Instance.StartCoroutine(NetworkManager.DownLoadConnect("game/none", new WWWForm(), r => got.Add("none"), e => got.Add(e)));
             Engine.Frames(3);
-            Assert.Equal(new[] { "{\"code\":1}" }, got);
+            Assert.Equal(new[] { "{\"code\":1}", "HTTP/1.1 404 Not Found" }, got);
             Assert.Equal(Environment.GetEnvironmentVariable("GAME_SERVER_URL"), NetworkManager.GetServerURL());
         }
     }

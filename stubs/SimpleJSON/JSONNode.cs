@@ -1,4 +1,5 @@
-// Replacement for SimpleJSON: a JSON node over System.Text.Json.Nodes; a missing key gives an empty node (null string, 0, false).
+// Replacement for SimpleJSON: a JSON node over System.Text.Json.Nodes; a missing key, or empty text, gives an empty node
+// (null string, 0, false).
 using System.Globalization;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -18,7 +19,7 @@ namespace SimpleJSON
 
         public static JSONNode Parse(string json)
         {
-            return new JSONNode(JsonNode.Parse(json));
+            return new JSONNode(string.IsNullOrWhiteSpace(json) ? null : JsonNode.Parse(json));
         }
 
         public JSONNode this[string key]
