@@ -44,7 +44,7 @@ public class CardManager : MonoBehaviour, IPointerDownHandler {
         ddUnit.DdUnitImage.transform.GetChild(0).GetComponent<CanvasGroup>().blocksRaycasts = true;
         buttonConfirm.SetActive(true);
         buttonRemove.SetActive(true);
-        ddUnit.DdUnitImage.Outline.effectColor = new Color(000, 255, 000, 128);
+        ddUnit.DdUnitImage.Outline.effectColor = new Color(0, 1, 0, 0.5f);
     }
     
 
@@ -54,7 +54,7 @@ public class CardManager : MonoBehaviour, IPointerDownHandler {
         ddUnit.DdUnitImage.transform.GetChild(0).GetComponent<CanvasGroup>().blocksRaycasts = false;
         buttonConfirm.SetActive(false);
         buttonRemove.SetActive(false);
-        ddUnit.DdUnitImage.Outline.effectColor = new Color(255, 255, 000, 128);
+        ddUnit.DdUnitImage.Outline.effectColor = new Color(1, 1, 0, 0.5f);
         ddUnit.DdUnitImage.Outline.enabled = false;
     }
     

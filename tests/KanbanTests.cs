@@ -74,7 +74,7 @@ namespace Game.Tests
             Outline outline = unit.DdUnitImage.Outline;
             Assert.True(Editing(m));
             Assert.Empty(canvas.SelectedUnits);
-            Assert.Equal(new Color(0, 255, 0, 128), outline.effectColor);
+            Assert.Equal(new Color(0, 1, 0, 0.5f), outline.effectColor);
 
             Click(m.buttonConfirm.GetComponent<Button>());
             Assert.False(m.buttonConfirm.activeSelf || m.buttonRemove.activeSelf || outline.enabled);
