@@ -34,9 +34,9 @@ public class InventorySystem_Player : MonoBehaviour {
         // Set on the prefab so every unit instantiated from it later carries this player.
         ddUnitPrefab.GetComponent<UIitemController>().player = this;
         // Only children that have a DDVessel become inventory spots. Other children are skipped.
-        foreach (var t in inventoryT)
+        foreach (Transform t in inventoryT)
         {
-            DDVessel tempDDVessel = ((Transform) t).GetComponent<DDVessel>();
+            DDVessel tempDDVessel = t.GetComponent<DDVessel>();
             // add inventory spot in list
             if (tempDDVessel)
             {

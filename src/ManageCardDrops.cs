@@ -137,16 +137,13 @@ public class ManageCardDrops : MonoBehaviour, IDropHandler, IPointerClickHandler
     }
     
     public void AutoDropInSuit() {
-	    DDUnit ddUnit;
-	    ddUnit = GetComponent<DDUnit>();
+	    DDUnit ddUnit = GetComponent<DDUnit>();
 
 	    if (ddUnit && ddUnit.canDrag) {
-		    List<DDUnit> list;
-		    list = DDcanvas.SelectedUnits;
+		    List<DDUnit> list = DDcanvas.SelectedUnits;
 		    
 		    foreach (Transform drop in solitaireController.suits) {
-			    Transform dropZone;
-			    dropZone = solitaireController.FindLastTransformInHierarchy(drop);
+			    Transform dropZone = solitaireController.FindLastTransformInHierarchy(drop);
 			    if (dropZone.GetComponent<DDVessel>().dropInEnabledTags.Contains(ddUnit.tag)) {
 				    list.Clear();
 				    list.Add(ddUnit);

@@ -237,23 +237,23 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                 try
                 {
                     JSONNode root = JSONNode.Parse(data);
-                    int code = (int)root["code"];
+                    int code = root["code"];
                     switch (code)
                     {
                         case 1:                            
-                            uuid = (string)root["data"]["uuid"];
+                            uuid = root["data"]["uuid"];
 
                             logInPanel.gameObject.SetActive(false);                            
 
                             break;
                         case -1:                            
-                            string error = (string)root["error"];                            
+                            string error = root["error"];                            
                             logInPanel.ErrorPopup(error);                            
                             isLoginning = false;
 
                             break;
                         case -2:
-                            PopupManager.Instance.PopupOpen(false, (string)root["error"], () =>
+                            PopupManager.Instance.PopupOpen(false, root["error"], () =>
                             {
                                 Application.Quit();
                             });
@@ -291,13 +291,13 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
             {
                 JSONNode root = JSONNode.Parse(data);
 
-                int code = (int)root["code"];
+                int code = root["code"];
                 switch (code)
                 {
                     case 1:
                         isLogin = true;
-                        userNo = (string)root["data"]["userNo"];
-                        uuid = (string)root["data"]["uuid"];
+                        userNo = root["data"]["userNo"];
+                        uuid = root["data"]["uuid"];
                         LogTime();
 
                         if (root["data"]["isGuest"].AsBool)
@@ -309,8 +309,8 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                             isGuestLogin = false;
                         }
 
-                        string endTime = (string)root["endTime"];
-                        string startTime = (string)root["startTime"];
+                        string endTime = root["endTime"];
+                        string startTime = root["startTime"];
                         if(endTime != null && startTime != null)
                         {
                             shutDownEndDateTime = DateTime.ParseExact(string.Format("{0:yyyy-MM-dd} {1}", DateTime.Now, endTime), "yyyy-MM-dd HH:mm", null);
@@ -331,7 +331,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                         DpWindow_Lobby.Instance.OnClickMain_GameStart();
                         break;
                     case -1:
-                        PopupManager.Instance.PopupOpen(false, (string)root["error"], () =>
+                        PopupManager.Instance.PopupOpen(false, root["error"], () =>
                         {
                             Application.Quit();
                         });
@@ -375,7 +375,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                 try
                 {
                     JSONNode root = JSONNode.Parse(data);
-                    int code = (int)root["code"];
+                    int code = root["code"];
                 }
                 catch (Exception e)
                 {

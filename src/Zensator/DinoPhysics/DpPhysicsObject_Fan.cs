@@ -54,7 +54,6 @@ namespace Zensator.DinoPhysics
                 // ones behind it.
                 if(resultHit.collider != null)
                 {
-                    var distance = Mathf.Abs(resultHit.point.x - resultHit.transform.position.x);
                     end.x = resultHit.point.x;
 
                     Rigidbody2D rb = resultHit.rigidbody;
