@@ -84,7 +84,7 @@ namespace Zensator.DinoPhysics
             ePhysicsMaterialType myMatType = this.MaterialType;
             ePhysicsMaterialType targetMatType = targetStageUnit.MaterialType;
             // Relative impact speed; anything above 1.0 counts as a hard enough hit to break.
-            float dragForce = col.relativeVelocity.magnitude;
+            float impactSpeed = col.relativeVelocity.magnitude;
             
             
             var ball = targetStageUnit as DpMainBall;
@@ -98,7 +98,7 @@ namespace Zensator.DinoPhysics
             // still break in the same collision.
             if (DpUtil.IsBrokenMaterial(myMatType, targetMatType))
             {
-                if(dragForce > 1.0f)
+                if(impactSpeed > 1.0f)
                 {
                     DestoryUnit();
                 }
@@ -114,7 +114,7 @@ namespace Zensator.DinoPhysics
                 // the ball's.
                 if (DpUtil.IsBrokenMaterial(targetMatType, myMatType))
                 {
-                    if(dragForce > 1.0f)
+                    if(impactSpeed > 1.0f)
                     {
                         block.DestoryUnit();
                         // Returns at once after breaking the block so no further branch handles

@@ -8,10 +8,9 @@ namespace Zensator.DinoPhysics
     public class DpNetData_StageInfo : DpNetData
     {
         /// <summary>
-        /// Five slots, matching DpNetDataCenter.MaxLevel. Elements stay null until InitVirtualDatas
-        /// fills them.
+        /// One slot a level. Elements stay null until InitVirtualDatas fills them.
         /// </summary>
-        public DpNetData_LevelInfo[] LevelInfos = new DpNetData_LevelInfo[5]; 
+        public DpNetData_LevelInfo[] LevelInfos = new DpNetData_LevelInfo[DpNetDataCenter.MaxLevel]; 
         public DpNetData_StageInfo()
         {
         }

@@ -115,8 +115,8 @@ namespace Zensator.DinoPhysics
             public Text ScoreText;
             public Text RemainTimeText;
             public Button NextLevelButton;
-            public Image[] GradeImages = new Image[3];
-            public GameObject[] StarEffects = new GameObject[3];
+            public Image[] GradeImages = new Image[maxCount];
+            public GameObject[] StarEffects = new GameObject[maxCount];
             /// <summary>
             /// Must match the lengths of GradeImages and StarEffects, which are indexed 0 to 2.
             /// </summary>
