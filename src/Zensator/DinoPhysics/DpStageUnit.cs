@@ -21,9 +21,6 @@ namespace Zensator.DinoPhysics
             Dragging,
             Rotating,
         }
-        //-------------------------------------------------------------------------------------
-        // Temporary Work
-        //-------------------------------------------------------------------------------------
         [System.Serializable]
         public class NUnitSetting
         {
